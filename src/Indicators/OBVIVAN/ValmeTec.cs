@@ -287,7 +287,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		public double UpperZoneLevel
 		{ get; set; }
 
-		[Range(-20, double.MaxValue)]
+		[Range(double.MinValue, -20)]
 		[Display(Name = "Lower Zone Level", Description = "Lower Level for the Chop Zone", GroupName = "Chop Zone", Order = 3)]
 		public double LowerZoneLevel
 		{ get; set; }
@@ -512,9 +512,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 						RegionHighlightY region = Draw.RegionHighlightY(this, "ChopZone", false, UpperZoneLevel, LowerZoneLevel, RegionBrush, RegionBrush, Opacity);
 
 						//	draw region around the chop zone
-						RegionHighlightY upperChopArea = Draw.RegionHighlightY(this, "UpperChopZone", false, 160, 20, Brushes.Green, Brushes.Green, OutsideOpacity);
+						RegionHighlightY upperChopArea = Draw.RegionHighlightY(this, "UpperChopZone", false, 160, UpperZoneLevel, Brushes.Green, Brushes.Green, OutsideOpacity);
 
-						RegionHighlightY lowerChopArea = Draw.RegionHighlightY(this, "LowerChopZone", false, -160, -20, Brushes.Red, Brushes.Red, OutsideOpacity);
+						RegionHighlightY lowerChopArea = Draw.RegionHighlightY(this, "LowerChopZone", false, -160, LowerZoneLevel, Brushes.Red, Brushes.Red, OutsideOpacity);
 
 					}
 					bPaintedFirstTime = false; //now it's done , terminate for future ticks
