@@ -509,12 +509,12 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					if (bDisplyChopZone)
 					{
 						// draw chop zone
-						RegionHighlightY region = Draw.RegionHighlightY(this, "ChopZone", false, UpperZoneLevel, LowerZoneLevel, RegionBrush, RegionBrush, Opacity);
+						Draw.RegionHighlightY(this, "ChopZone", false, UpperZoneLevel, LowerZoneLevel, RegionBrush, RegionBrush, Opacity);
 
 						//	draw region around the chop zone
-						RegionHighlightY upperChopArea = Draw.RegionHighlightY(this, "UpperChopZone", false, 160, UpperZoneLevel, Brushes.Green, Brushes.Green, OutsideOpacity);
+						Draw.RegionHighlightY(this, "UpperChopZone", false, 160, UpperZoneLevel, Brushes.Green, Brushes.Green, OutsideOpacity);
 
-						RegionHighlightY lowerChopArea = Draw.RegionHighlightY(this, "LowerChopZone", false, -160, LowerZoneLevel, Brushes.Red, Brushes.Red, OutsideOpacity);
+						Draw.RegionHighlightY(this, "LowerChopZone", false, -160, LowerZoneLevel, Brushes.Red, Brushes.Red, OutsideOpacity);
 
 					}
 					bPaintedFirstTime = false; //now it's done , terminate for future ticks
