@@ -463,7 +463,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 
 
 
-				double dStoch = this.Stochastics(7, 14, 3)[0] - 50;  // Needed for momentum
+				double dStoch = this.Stochastics(7, 14, 3)[0] - 50;  // the histogram
 
 				// END EXPERIMENTAL ******************************
 
@@ -523,18 +523,14 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				// ********  END  CHOP ZONE ***************
 
 
-				double Histogram = dStoch;
-
-
-				double HistogramLineValue = Histogram;
 
 				// ******************** BEGIN HISTOGRAM LOGIC ***********************************
 
 				if (bShowHistogram && IsFirstTickOfBar)
 				{
-					// Histogram is the stochastic minus 50, so it runs from -50 to 50. Above 20
+					// The histogram is the stochastic minus 50, so it runs from -50 to 50. Above 20
 					// means the stochastic is above 70.
-					if (Histogram > 20)
+					if (dStoch > 20)
 					{
 						if (CurrentBar > 2)   //avoid IndexOutOfRange
 						{
@@ -554,7 +550,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 						}
 
 					}
-					else if (Histogram < -20)
+					else if (dStoch < -20)
 					{
 						if (CurrentBar > 2)   //avoid IndexOutOfRange
 						{
@@ -588,7 +584,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 
 				// This must be written before the energy line comparisons below, which read
 				// HistogramLine[0].
-				HistogramLine[0] = HistogramLineValue;
+				HistogramLine[0] = dStoch;
 
 				// ****************** END HISTOGRAM LOGIC ***********************************
 
