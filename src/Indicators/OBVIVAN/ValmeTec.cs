@@ -481,20 +481,20 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 						// The shared system brushes are frozen, so a clone is needed to change
 						// opacity. Freezing the clone lets the chart render it from another
 						// thread.
-						Brush backBrush3 = BackBrushAll.Clone();
+						Brush backBrush = BackBrushAll.Clone();
 						// Opacity is a percentage, so the default 15 gives 0.15.
-						backBrush3.Opacity = nBackGroundOpacity / 100.0;
-						backBrush3.Freeze();
-						BackBrushAll = backBrush3;
+						backBrush.Opacity = nBackGroundOpacity / 100.0;
+						backBrush.Freeze();
+						BackBrushAll = backBrush;
 					}
 
 					else if (this.EMA(10)[0] < this.EMA(20)[0] && this.EMA(20)[0] < this.EMA(50)[0] && this.EMA(50)[0] < this.EMA(200)[0])
 					{
 						BackBrushAll = Brushes.Red;
-						Brush backBrush4 = BackBrushAll.Clone();
-						backBrush4.Opacity = nBackGroundOpacity / 100.0;
-						backBrush4.Freeze();
-						BackBrushAll = backBrush4;
+						Brush backBrush = BackBrushAll.Clone();
+						backBrush.Opacity = nBackGroundOpacity / 100.0;
+						backBrush.Freeze();
+						BackBrushAll = backBrush;
 					}
 				}// end set trend background conditions > for first draw 
 
