@@ -114,7 +114,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 
 		[Display(ResourceType = typeof(Custom.Resource), Name = "Histogram Up", GroupName = "Histogram Colors", Order = 5)]
 		[XmlIgnore()]
-		public Brush HistogramUper
+		public Brush HistogramUp
 		{
 			get { return pHistogramUp; }
 			set { pHistogramUp = value; }
@@ -133,7 +133,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 
 		[Display(ResourceType = typeof(Custom.Resource), Name = "Histogram Down", GroupName = "Histogram Colors", Order = 6)]
 		[XmlIgnore()]
-		public Brush HistogramDowner
+		public Brush HistogramDown
 		{
 			get { return pHistogramDown; }
 			set { pHistogramDown = value; }
@@ -330,7 +330,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 
 		[Display(ResourceType = typeof(Custom.Resource), Name = "Momentum Up Color", GroupName = "Momentum Colors", Order = 2)]
 		[XmlIgnore()]
-		public Brush MomentumUpColorer
+		public Brush MomentumUpColor
 		{
 			get { return pMomentumUpColor; }
 			set { pMomentumUpColor = value; }
